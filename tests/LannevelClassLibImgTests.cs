@@ -1,0 +1,46 @@
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using GalviRa;
+using Xunit;
+
+public class LannevelClassLibImgTests
+{
+    static Bitmap Convert(int xnWidth, int xnHeight, int xnDPI)
+    {
+        string lcIn = Path.GetTempFileName() + ".png";
+        string lcOut = Path.GetTempFileName() + ".jpg";
+        using (Bitmap loBitmap = new Bitmap(xnWidth, xnHeight))
+        {
+            using (Graphics lo = Graphics.FromImage(loBitmap))
+                lo.Clear(Color.Red);
+            loBitmap.Save(lcIn, ImageFormat.Png);
+        }
+        LannevelClassLibImg.ImgToGray(lcIn, lcOut, xnDPI);
+        return new Bitmap(new MemoryStream(File.ReadAllBytes(lcOut)));
+    }
+
+    [Fact]
+    public void LandscapeColourPageBecomesGrayA4Portrait()
+    {
+        using (Bitmap lo = Convert(400, 300, 100))
+        {
+            Assert.Equal(new Size(827, 1102), lo.Size);
+            Color loPixel = lo.GetPixel(400, 550);
+            Assert.Equal(loPixel.R, loPixel.G);
+            Assert.Equal(loPixel.G, loPixel.B);
+            Assert.InRange(loPixel.R, 40, 70);
+        }
+    }
+
+    [Fact]
+    public void A4FitKeepsProportions()
+    {
+        // Portrait page bound by its height: not rotated, height becomes A4 height.
+        using (Bitmap lo = Convert(200, 400, 100))
+            Assert.Equal(new Size(584, 1169), lo.Size);
+        // Exact A4 proportions: copied at its own size.
+        using (Bitmap lo = Convert(1654, 2338, 100))
+            Assert.Equal(new Size(1654, 2338), lo.Size);
+    }
+}
