@@ -8,8 +8,8 @@ public class LannevelClassLibImgTests
 {
     static Bitmap Convert(int xnWidth, int xnHeight, int xnDPI)
     {
-        string lcIn = Path.GetTempFileName() + ".png";
-        string lcOut = Path.GetTempFileName() + ".jpg";
+        string lcIn = Path.GetTempFileName();
+        string lcOut = Path.GetTempFileName();
         using (Bitmap loBitmap = new Bitmap(xnWidth, xnHeight))
         {
             using (Graphics lo = Graphics.FromImage(loBitmap))
@@ -17,7 +17,10 @@ public class LannevelClassLibImgTests
             loBitmap.Save(lcIn, ImageFormat.Png);
         }
         LannevelClassLibImg.ImgToGray(lcIn, lcOut, xnDPI);
-        return new Bitmap(new MemoryStream(File.ReadAllBytes(lcOut)));
+        byte[] loBytes = File.ReadAllBytes(lcOut);
+        File.Delete(lcIn);
+        File.Delete(lcOut);
+        return new Bitmap(new MemoryStream(loBytes));
     }
 
     [Fact]
