@@ -59,6 +59,7 @@ namespace GalviRa
 
                 //dispose the Graphics object
                 lo.Dispose();
+                attributes.Dispose();
 
                 //dispose bitmaps
                 loBitmap.Dispose();
@@ -87,9 +88,9 @@ namespace GalviRa
                 }
                 else
                 {
-                    // Equal factors mean the page already has A4 proportions, so it is copied
-                    // without resizing, even if larger or smaller than A4.
-                    loBitmapNew = new Bitmap(loBitmap);
+                    // Equal factors mean the page already has A4 proportions, so both sides are
+                    // divided by the same factor and the page becomes A4 at the given DPI.
+                    loBitmapNew = new Bitmap(loBitmap, (int) (loBitmap.Width / lcWidthFactor), (int) (loBitmap.Height / lcWidthFactor));
                 }
 
             loBitmap.Dispose();

@@ -42,8 +42,8 @@ public class LannevelClassLibImgTests
         // Portrait page bound by its height: not rotated, height becomes A4 height.
         using (Bitmap lo = Convert(200, 400, 100))
             Assert.Equal(new Size(584, 1169), lo.Size);
-        // Exact A4 proportions: copied at its own size.
+        // Exact A4 proportions at twice the size: scaled down to A4.
         using (Bitmap lo = Convert(1654, 2338, 100))
-            Assert.Equal(new Size(1654, 2338), lo.Size);
+            Assert.Equal(new Size(827, 1169), lo.Size);
     }
 }
