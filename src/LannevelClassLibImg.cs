@@ -37,7 +37,7 @@ namespace GalviRa
             {
                 //convert to grey scale
                 loBitmapNew = new Bitmap(loBitmap.Width, loBitmap.Height);
-                Graphics lo = Graphics.FromImage(loBitmapNew);
+                Graphics loGraphics = Graphics.FromImage(loBitmapNew);
 
                 // Each output channel gets the same luminance weighted sum of red, green and blue,
                 // so the pixels become gray while alpha is kept.
@@ -54,11 +54,11 @@ namespace GalviRa
 
                 attributes.SetColorMatrix(colorMatrix);
 
-                lo.DrawImage(loBitmap, new Rectangle(0, 0, loBitmap.Width, loBitmap.Height),
+                loGraphics.DrawImage(loBitmap, new Rectangle(0, 0, loBitmap.Width, loBitmap.Height),
                    0, 0, loBitmap.Width, loBitmap.Height, GraphicsUnit.Pixel, attributes);
 
                 //dispose the Graphics object
-                lo.Dispose();
+                loGraphics.Dispose();
                 attributes.Dispose();
 
                 //dispose bitmaps

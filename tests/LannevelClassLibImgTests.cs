@@ -12,8 +12,8 @@ public class LannevelClassLibImgTests
         string lcOut = Path.GetTempFileName();
         using (Bitmap loBitmap = new Bitmap(xnWidth, xnHeight))
         {
-            using (Graphics lo = Graphics.FromImage(loBitmap))
-                lo.Clear(Color.Red);
+            using (Graphics loGraphics = Graphics.FromImage(loBitmap))
+                loGraphics.Clear(Color.Red);
             loBitmap.Save(lcIn, ImageFormat.Png);
         }
         LannevelClassLibImg.ImgToGray(lcIn, lcOut, xnDPI);
@@ -26,10 +26,10 @@ public class LannevelClassLibImgTests
     [Fact]
     public void LandscapeColourPageBecomesGrayA4Portrait()
     {
-        using (Bitmap lo = Convert(400, 300, 100))
+        using (Bitmap loBitmap = Convert(400, 300, 100))
         {
-            Assert.Equal(new Size(827, 1102), lo.Size);
-            Color loPixel = lo.GetPixel(400, 550);
+            Assert.Equal(new Size(827, 1102), loBitmap.Size);
+            Color loPixel = loBitmap.GetPixel(400, 550);
             Assert.Equal(loPixel.R, loPixel.G);
             Assert.Equal(loPixel.G, loPixel.B);
             Assert.InRange(loPixel.R, 40, 70);
@@ -40,10 +40,10 @@ public class LannevelClassLibImgTests
     public void A4FitKeepsProportions()
     {
         // Portrait page bound by its height: not rotated, height becomes A4 height.
-        using (Bitmap lo = Convert(200, 400, 100))
-            Assert.Equal(new Size(584, 1169), lo.Size);
+        using (Bitmap loBitmap = Convert(200, 400, 100))
+            Assert.Equal(new Size(584, 1169), loBitmap.Size);
         // Exact A4 proportions at twice the size: scaled down to A4.
-        using (Bitmap lo = Convert(1654, 2338, 100))
-            Assert.Equal(new Size(827, 1169), lo.Size);
+        using (Bitmap loBitmap = Convert(1654, 2338, 100))
+            Assert.Equal(new Size(827, 1169), loBitmap.Size);
     }
 }
