@@ -71,26 +71,26 @@ namespace GalviRa
             loBitmap.SetResolution((float) xnDPI, (float) xnDPI);
 
             //prepocitaj do A4
-            double lcWidthFactor = loBitmap.Width / lnWidth;
-            double lcHeightFactor = loBitmap.Height / lnHeight;
+            double lnWidthFactor = loBitmap.Width / lnWidth;
+            double lnHeightFactor = loBitmap.Height / lnHeight;
 
-            if (lcWidthFactor > lcHeightFactor)
+            if (lnWidthFactor > lnHeightFactor)
             {
                 // The larger factor is the binding side, so dividing both sides by it keeps the
                 // aspect ratio and fits the page inside the A4 box. Example: 2480x3000 at 300 DPI
                 // gives factors 1.0 and about 0.86, so the width stays 2480.
-                loBitmapNew = new Bitmap(loBitmap, (int) (loBitmap.Width / lcWidthFactor), (int) (loBitmap.Height / lcWidthFactor));                
+                loBitmapNew = new Bitmap(loBitmap, (int) (loBitmap.Width / lnWidthFactor), (int) (loBitmap.Height / lnWidthFactor));                
             }
             else
-                if (lcHeightFactor > lcWidthFactor)
+                if (lnHeightFactor > lnWidthFactor)
                 {
-                    loBitmapNew = new Bitmap(loBitmap, (int) (loBitmap.Width / lcHeightFactor), (int) (loBitmap.Height / lcHeightFactor));                
+                    loBitmapNew = new Bitmap(loBitmap, (int) (loBitmap.Width / lnHeightFactor), (int) (loBitmap.Height / lnHeightFactor));                
                 }
                 else
                 {
                     // Equal factors mean the page already has A4 proportions, so both sides are
                     // divided by the same factor and the page becomes A4 at the given DPI.
-                    loBitmapNew = new Bitmap(loBitmap, (int) (loBitmap.Width / lcWidthFactor), (int) (loBitmap.Height / lcWidthFactor));
+                    loBitmapNew = new Bitmap(loBitmap, (int) (loBitmap.Width / lnWidthFactor), (int) (loBitmap.Height / lnWidthFactor));
                 }
 
             loBitmap.Dispose();
