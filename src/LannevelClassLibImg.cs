@@ -68,7 +68,7 @@ namespace GalviRa
                 loBitmapNew.Dispose();
             }
 
-            loBitmap.SetResolution((float) xnDPI, (float) xnDPI);
+            loBitmap.SetResolution(xnDPI, xnDPI);
 
             //prepocitaj do A4
             double lnWidthFactor = loBitmap.Width / lnWidth;
@@ -101,7 +101,7 @@ namespace GalviRa
 
             // The resolution is set again because a newly created Bitmap does not carry over the
             // value set earlier.
-            loBitmap.SetResolution((float) xnDPI, (float) xnDPI);
+            loBitmap.SetResolution(xnDPI, xnDPI);
             loBitmap.Save(xcOut, ImageFormat.Jpeg);
             loBitmap.Dispose();
         }
